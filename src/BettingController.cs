@@ -132,10 +132,10 @@ public class BettingController : MonoBehaviour
     {
         yourMoney += yourBet;
         yourMoney += yourBet;
-        // After a double the extra stake was also deducted; this adds one more bet, so bet 20
-        // doubled returns 60 in total.
+        // After a double the extra stake was also deducted; it comes back with as much again, so
+        // bet 20 doubled returns 80 in total.
         if (doubleBet)
-            yourMoney += yourBet;
+            yourMoney += yourBet * 2;
         yourBet = 0;
 
     }
