@@ -15,7 +15,7 @@ public static class Engine
     // One frame of the simulated clock.
     public const double FrameTime = 1.0 / 60;
 
-    public static double time;
+    static double time;
     public static bool quit;
 
     internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -55,7 +55,7 @@ public static class Engine
         }
     }
 
-    public static void Frame()
+    static void Frame()
     {
         time += FrameTime;
         List<MonoBehaviour> behaviours = Scene().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
