@@ -97,16 +97,19 @@ public static class Engine
         return g;
     }
 
+    // The components of type T on the active objects of that name.
+    static IEnumerable<T> Active<T>(string name) => Scene().Where(g => g.name == name && g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null);
+
     public static bool Press(string name)
     {
-        Button button = Scene().Where(g => g.name == name && g.activeInHierarchy).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && b.interactable);
+        Button button = Active<Button>(name).FirstOrDefault(b => b.interactable);
         button?.onClick?.Invoke();
         return button != null;
     }
 
     public static bool Slide(string name, float value)
     {
-        Slider slider = Scene().Where(g => g.name == name && g.activeInHierarchy).Select(g => g.GetComponent<Slider>()).FirstOrDefault(s => s != null);
+        Slider slider = Active<Slider>(name).FirstOrDefault();
         if (slider != null) slider.value = value;
         return slider != null;
     }
