@@ -192,29 +192,27 @@ public class BettingController : MonoBehaviour
         switch (amount)
         {
             case 5:
-                // These Color arguments lie outside 0 to 1, so Unity clamps each channel and they
-                // all render as the same colour.
-                chipColour = new Color(247, 209, 205, 1);
+                chipColour = new Color(247 / 255f, 209 / 255f, 205 / 255f, 1);
                 bettingButtonPos = fiveChipButton.position;
                 chipParent = fiveChipButton;
                 break;
             case 10:
-                chipColour = new Color(232, 194, 202, 1);
+                chipColour = new Color(232 / 255f, 194 / 255f, 202 / 255f, 1);
                 bettingButtonPos = tenChipButton.position;
                 chipParent = tenChipButton;
                 break;
             case 50:
-                chipColour = new Color(209, 179, 196, 1);
+                chipColour = new Color(209 / 255f, 179 / 255f, 196 / 255f, 1);
                 bettingButtonPos = fiftyChipButton.position;
                 chipParent = fiftyChipButton;
                 break;
             case 100:
-                chipColour = new Color(179, 146, 172, 1);
+                chipColour = new Color(179 / 255f, 146 / 255f, 172 / 255f, 1);
                 bettingButtonPos = oneHundredChipButton.position;
                 chipParent = oneHundredChipButton;
                 break;
             case 500:
-                chipColour = new Color(115, 93, 120, 1);
+                chipColour = new Color(115 / 255f, 93 / 255f, 120 / 255f, 1);
                 bettingButtonPos = fiveHundredChipButton.position;
                 chipParent = fiveHundredChipButton;
                 break;
@@ -259,8 +257,6 @@ public class BettingController : MonoBehaviour
     public void UpdateBetText()
     {
 
-        // Each call starts another endless counting loop that is never stopped, so repeated chip
-        // presses stack up coroutines that all advance the displayed bet.
         StartCoroutine(BetCountUpdater());
     }
 
@@ -302,11 +298,11 @@ public class BettingController : MonoBehaviour
 
     /// <summary>
     /// Counts the shown bet up by one per step, about every 5 ms, until it reaches the real bet; it
-    /// never counts down and never ends.
+    /// never counts down and ends there.
     /// </summary>
     public IEnumerator BetCountUpdater()
     {
-        while (true)
+        while (yourDisplayBet < yourBet)
         {
             if (yourDisplayBet < yourBet)
             {
@@ -326,7 +322,7 @@ public class BettingController : MonoBehaviour
     /// </summary>
     public IEnumerator MoneyMainScreenCountUpdater()
     {
-        while (true)
+        while (yourDisplayMoneyMainScreen < yourMoney)
         {
             if (yourDisplayMoneyMainScreen < yourMoney)
             {

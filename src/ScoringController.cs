@@ -204,6 +204,7 @@ public class ScoringController : MonoBehaviour
             if(HandTotal(cc.dealerHand) + 10 <= 21 && dealerHasAce == true)
             {
                 dealerSoft = true;
+                dealerScoreInt += 10;
             }
         }
         

@@ -50,6 +50,12 @@ public class TableTests
         Assert.Equal(500, Play.Bets.yourMoney);
         Assert.Equal("0", Play.Text("bettingScreenBetText"));
         Assert.Equal("500", Play.Text("bettingScreenMoneyText"));
+        // Earlier presses leave no count running, so the same press counts as fast again.
+        Play.Press("fiftyChipButton", 0.1);
+        string counted = Play.Text("bettingScreenBetText");
+        Play.Press("ClearBet");
+        Play.Press("fiftyChipButton", 0.1);
+        Assert.Equal(counted, Play.Text("bettingScreenBetText"));
     }
 
     [Fact]
@@ -124,6 +130,7 @@ public class TableTests
     [InlineData(new[] { 10, 10, 10, 2, 5 }, "you win", 550)]
     [InlineData(new[] { 10, 10, 7, 2, 6 }, "you lose", 450)]
     [InlineData(new[] { 10, 10, 8, 2, 6 }, "it's a draw", 500)]
+    [InlineData(new[] { 10, 1, 8, 2, 4, 1, 10 }, "you win", 550)]
     public void StickRevealsAndTheDealerDrawsTo17(int[] deck, string result, int money)
     {
         Play.Table();
