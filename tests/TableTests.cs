@@ -154,11 +154,8 @@ public class TableTests
         Assert.Equal("+ 100", Play.Text("scoreWinText"));
         Assert.Equal(500 + 100, Play.Bets.yourMoney);
         Assert.Equal("600", Play.Text("mainScreenMoneyText"));
-        // Staking all the money leaves nothing to double with.
-        Play.Press("dealButton");
-        Play.Press("fiveHundredChipButton");
-        Play.Press("oneHundredChipButton");
-        Play.Press("bettingOKButton");
+        // Staking 500 of the 600 leaves too little to double with.
+        Play.Deal("fiveHundredChipButton", 10, 5, 6, 7);
         Assert.False(Play.Get<Button>("doubleButton").interactable);
     }
 
