@@ -100,62 +100,57 @@ public class ScoringController : MonoBehaviour
     }
     private void AddUpTotal(bool you)
     {
-        bool youBool = true;
-
         // if you are adding up your hand
         if(you == true)
         {
-            if(you == youBool)
-            {
-                // Checks if you have 2 aces and makes sure the "ace" counts as 1 rather than 11
-                // Also checks if you have an ace at all
+            // Checks if you have 2 aces and makes sure the "ace" counts as 1 rather than 11
+            // Also checks if you have an ace at all
  
-                foreach(CardData card in cc.yourHand)
-                {
-                    // Cards numbered 10 to 13 count as 10 and aces count as 1 here. The optional
-                    // extra 10 for an ace comes from the soft flags.
-                    if(card.number >= 10)
-                    {
-                        yourScoreInt += 10;
-                    }
-                    else if(card.number == 1 && youHaveAce == true)
-                    {
-                        yourScoreInt += card.number;
-                    }
-                    else if(card.number == 1 && youHaveAce == false)
-                    {
-                        youHaveAce = true;
-                        yourScoreInt += card.number;
-                    }
-
-                    else
-                    {
-                        yourScoreInt += card.number;
-                    }
-                }
-
-                // This checks for if you have soft hand, only counts it if it wont bust
-                if(HandTotal(cc.yourHand) + 10 > 21 && youHaveAce == true)
-                {
-                    youSoft = false;
-                }
-
-                if(HandTotal(cc.yourHand) + 10 <= 21 && youHaveAce == true)
-                {
-                    youSoft = true;
-                }
-
-                // After sticking on a soft hand, the extra 10 goes into the score used for
-                // comparison, e.g. ace and seven becomes 18.
-                if(softAfterTurn == true)
+            foreach(CardData card in cc.yourHand)
+            {
+                // Cards numbered 10 to 13 count as 10 and aces count as 1 here. The optional
+                // extra 10 for an ace comes from the soft flags.
+                if(card.number >= 10)
                 {
                     yourScoreInt += 10;
                 }
+                else if(card.number == 1 && youHaveAce == true)
+                {
+                    yourScoreInt += card.number;
+                }
+                else if(card.number == 1 && youHaveAce == false)
+                {
+                    youHaveAce = true;
+                    yourScoreInt += card.number;
+                }
+
+                else
+                {
+                    yourScoreInt += card.number;
+                }
+            }
+
+            // This checks for if you have soft hand, only counts it if it wont bust
+            if(HandTotal(cc.yourHand) + 10 > 21 && youHaveAce == true)
+            {
+                youSoft = false;
+            }
+
+            if(HandTotal(cc.yourHand) + 10 <= 21 && youHaveAce == true)
+            {
+                youSoft = true;
+            }
+
+            // After sticking on a soft hand, the extra 10 goes into the score used for
+            // comparison, e.g. ace and seven becomes 18.
+            if(softAfterTurn == true)
+            {
+                yourScoreInt += 10;
             }
         }
 
         // if youre adding up the dealers hand
-        else if(you != youBool)
+        else if(you == false)
         {
             // if your turn is over and hand is revealed
             if(playerTurnOver == true)
