@@ -251,7 +251,7 @@ public class BettingController : MonoBehaviour
 
     public void UpdateMoneyText()
     {
-        bettingScreenMoneyText.text = (yourMoney).ToString();
+        bettingScreenMoneyText.text = yourMoney.ToString();
     }
 
     public void UpdateBetText()
@@ -269,7 +269,7 @@ public class BettingController : MonoBehaviour
         yourMoney += yourBet;
         yourBet = 0;
         yourDisplayBet = 0;
-        bettingScreenBetText.text = (yourBet).ToString();
+        bettingScreenBetText.text = yourBet.ToString();
         UpdateMoneyText();
     }
 
@@ -292,8 +292,8 @@ public class BettingController : MonoBehaviour
 
     public void UpdateMainScreenDisplay()
     {
-        mainScreenMoneyText.text = (yourMoney).ToString();
-        mainScreenBettingText.text = (yourBet).ToString();
+        mainScreenMoneyText.text = yourMoney.ToString();
+        mainScreenBettingText.text = yourBet.ToString();
     }
 
     /// <summary>
@@ -352,7 +352,7 @@ public class BettingController : MonoBehaviour
         // The bet field itself stays unchanged; the doubled stake is tracked only through the
         // doubleBet flag that the payouts read.
         yourMoney -= yourBet;
-        mainScreenMoneyText.text = (yourMoney).ToString();
+        mainScreenMoneyText.text = yourMoney.ToString();
         cc.AddACardData(0);
         sc.StickButton();
     }
